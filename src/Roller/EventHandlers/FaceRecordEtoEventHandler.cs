@@ -29,7 +29,7 @@ public class FaceRecordEtoEventHandler : IDistributedEventHandler<FaceRecordEto>
         //30秒内的记录直接推送到客户端
         if (eventData.RecordTime.AddSeconds(30) > DateTime.Now)
         {
-            _hubContext.Clients.Group(eventData.DeviceNo).SendAsync("ReceiveFaceRecord", eventData);
+            return _hubContext.Clients.Group(eventData.DeviceNo).SendAsync("ReceiveFaceRecord", eventData);
         }
         return Task.CompletedTask;
     }
