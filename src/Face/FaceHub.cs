@@ -25,8 +25,7 @@ public class FaceHub : AbpHub
     static ConcurrentDictionary<string, string[]> _cache = new ConcurrentDictionary<string, string[]>();
     private async Task ClearGroupAsync()
     {
-        string[] deviceNoArr = new string[0];
-        _cache.TryGetValue(Context.ConnectionId, out deviceNoArr);
+        _cache.TryGetValue(Context.ConnectionId, out var deviceNoArr);
         if (deviceNoArr != null && deviceNoArr.Length > 0)
         {
             foreach (string deviceNo in deviceNoArr)
@@ -50,7 +49,7 @@ public class FaceHub : AbpHub
             await Groups.AddToGroupAsync(Context.ConnectionId, deviceNo);
         }
 
-        _cache.AddOrUpdate(Context.ConnectionId, deviceNoArr, (ol, ne) => { return deviceNoArr; });
+        _cache.AddOrUpdate(Context.ConnectionId, deviceNoArr, (connectionId, oldDeviceNoArr) => { return deviceNoArr; });
     }
 
     public Task Registers(string deviceNoArr)
