@@ -14,9 +14,6 @@ namespace Volo.Abp
         public static IApplicationBuilder GetApplicationBuilder(this ApplicationInitializationContext context) =>
             context.ServiceProvider.GetRequiredService<IObjectAccessor<IApplicationBuilder>>().Value!;
 
-        public static IWebHostEnvironment GetEnvironment(this ApplicationInitializationContext context) =>
-            context.ServiceProvider.GetRequiredService<IWebHostEnvironment>();
-
         public static void UseConfiguredEndpoints(this IApplicationBuilder app, Action<IEndpointRouteBuilder> configure) =>
             app.UseEndpoints(configure);
 
@@ -95,10 +92,6 @@ namespace Localization.Resources.AbpUi
     public class AbpUiResource
     {
     }
-}
-
-namespace Volo.Abp.VirtualFileSystem
-{
 }
 
 namespace Volo.Abp.EventBus

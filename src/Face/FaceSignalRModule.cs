@@ -9,14 +9,13 @@ using Volo.Abp.AspNetCore.SignalR;
 using Volo.Abp.Localization;
 using Volo.Abp.Modularity;
 using Volo.Abp.Threading;
-using Volo.Abp.VirtualFileSystem;
 
 namespace Zalvotia.Ics.Face;
 
 [DependsOn(
     typeof(FaceApplicationContractsModule),
     typeof(AbpAspNetCoreMvcModule))]
-[DependsOn(typeof(Volo.Abp.AspNetCore.SignalR.AbpAspNetCoreSignalRModule))]
+[DependsOn(typeof(AbpAspNetCoreSignalRModule))]
 public class FaceSignalRModule : AbpModule
 {
     public override void PreConfigureServices(ServiceConfigurationContext context)
@@ -42,7 +41,6 @@ public class FaceSignalRModule : AbpModule
     public override void OnPostApplicationInitialization(ApplicationInitializationContext context)
     {
         var app = context.GetApplicationBuilder();
-        var env = context.GetEnvironment();
 
         //signalr related
         app.UseConfiguredEndpoints(endpoints =>
